@@ -1,0 +1,11 @@
+using Microsoft.Xna.Framework;
+
+namespace LaserLogic {
+    public enum ComputerLevel {
+        Easy,
+        Medium,
+        Hard,
+        Expert,
+        Extreme
+    }
+}

@@ -1,0 +1,25 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Net;
+using Microsoft.Xna.Framework.Storage;
+
+namespace LaserLogic {
+    public enum MainMenuOption {
+        Play,
+        Versus,
+        Options,
+        Help,
+        Credits,
+        Exit,
+    };
+
+    public enum OptionMenuOption {
+        Music,
+        SFX,
+        Energy,
+    }
+}

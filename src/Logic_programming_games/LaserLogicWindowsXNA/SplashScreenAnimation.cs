@@ -1,0 +1,3 @@
+namespace LaserLogic {
+    public enum SplashAnimation { TitleMovingOn, InstructionShowing }
+}
