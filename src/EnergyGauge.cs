@@ -160,7 +160,7 @@ namespace LaserLogic
       int power = (int) energyLevelShow;    
       Color c = ourColour;
       if (power == SavedData.ENERGY_LEVEL_INFINITY) { power = SavedData.ENERGY_LEVEL_MAX; c = Color.Red; }
-      if (energyGaugeType == EnergyGaugeType.Normal)
+      if (energyGaugeType == EnergyGaugeType.Energy)
         drawColourBar(spriteBatch, barX, barY, power, c);
       else //multiplier --> 0-99%
         drawColourBar(spriteBatch, barX, barY, power * 10, c);
@@ -169,7 +169,7 @@ namespace LaserLogic
 
       int energyX = barX + 10;
       int energyY = barY + 4;
-      if (energyGaugeType != EnergyGaugeType.Normal) 
+      if (energyGaugeType != EnergyGaugeType.Energy) 
         {
         energyX -= 68; energyY -= 17;
         }

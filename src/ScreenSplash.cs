@@ -62,7 +62,7 @@ namespace LaserLogic
             }
 
             // move
-            if (splashState == SplashAnimation.MovingIntro)
+            if (splashState == SplashAnimation.TitleMovingOn)
             {
                 // still the first phase
                 if (!titleMove1.Complete)

@@ -176,6 +176,10 @@ namespace LaserLogic
             {
                 volume = 10;
             }
+            if (soundBank == null)
+            {
+                return;
+            }
             defaultCategory.SetVolume(volume / 10.0f);
         }
 
@@ -192,6 +196,10 @@ namespace LaserLogic
             if (volume > 10)
             {
                 volume = 10;
+            }
+            if (soundBank == null)
+            {
+                return;
             }
             musicCategory.SetVolume(volume / 5.0f);
         }

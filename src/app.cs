@@ -1160,7 +1160,7 @@ namespace LaserLogic
 
             // loop back to splash screen if main player signs out while player profile is being shown, but dialog is finished
 
-            if (signedOutDialog != null && signedOutDialog.DialogResult != DialogResult.Null)
+            if (signedOutDialog != null && signedOutDialog.DialogResult != DialogResult.AwaitingInput)
             {
                 player = null;
                 inputStates.StartPlayerIndex = InputStates.PAD_INDEX_PLAYER_NONE;

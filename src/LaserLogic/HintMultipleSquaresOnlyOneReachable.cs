@@ -16,7 +16,7 @@ namespace LaserLogic
 
 		public override Hint handleA(Puzzle puzzle)
 		{
-			if (hintState == StateHint.HintState0)
+			if (hintState == StateHint.HintState1)
 			{
 				HintSingle hs = selectRandomHint();
 				hs.moveState(StateHint.HintState2);
@@ -32,7 +32,7 @@ namespace LaserLogic
 
 		public override Hint handleX(Puzzle puzzle)
 		{
-			if (hintState == StateHint.HintState0)
+			if (hintState == StateHint.HintState1)
 			{
 				hintState = StateHint.HintState2;
 			}
@@ -50,7 +50,7 @@ namespace LaserLogic
 
 		public override string xHelpString()
 		{
-			if (hintState == StateHint.HintState0)
+			if (hintState == StateHint.HintState1)
 			{
 				return "Show those squares";
 			}
@@ -59,7 +59,7 @@ namespace LaserLogic
 
 		public override string[] hintString()
 		{
-			if (hintState == StateHint.HintState0)
+			if (hintState == StateHint.HintState1)
 			{
 				return new string[] { "Some squares are only", "reachable by one laser." };
 			}

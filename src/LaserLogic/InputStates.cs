@@ -1,5 +1,6 @@
 namespace LaserLogic
 {
+    using System.Collections.Generic;
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Input;
 
@@ -37,6 +38,11 @@ namespace LaserLogic
 
         ////////// private constants //////////
         private static int REPEAT_EVENT_MS = 200;
+
+        // the keyboard is player one's pad: the keys that stand for its buttons
+        private static Dictionary<Buttons, Keys> BUTTON_KEYS = new Dictionary<Buttons, Keys> {
+            { Buttons.A, Keys.A }, { Buttons.B, Keys.B }, { Buttons.X, Keys.X }, { Buttons.Y, Keys.Y },
+            { Buttons.Start, Keys.S }, { Buttons.Back, Keys.Escape } };
 
         public InputStates()
         {
@@ -82,6 +88,11 @@ namespace LaserLogic
         public bool isKeyDown(Keys key)
         {
             return this.currKeyboardState.IsKeyDown(key);
+        }
+
+        private bool isKeyboardStartPlayer()
+        {
+            return this.startPlayerIndex == PAD_INDEX_PLAYER_NONE || this.startPlayerIndex == PAD_INDEX_PLAYER_1;
         }
 
         ////////// gamepad methods //////////
@@ -166,7 +177,7 @@ namespace LaserLogic
         
         public int whoPressedButton(Buttons button)
         {
-            if (this.wasButtonPressed(button, PAD_INDEX_PLAYER_1))
+            if (this.wasButtonPressed(button, PAD_INDEX_PLAYER_1) || this.wasKeyPressed(BUTTON_KEYS[button]))
             {
                 return PAD_INDEX_PLAYER_1;
             }
@@ -398,7 +409,8 @@ namespace LaserLogic
         {    
             return this.wasDPadMovement(dpadButton, gt) || 
                 this.wasLeftThumbstickMovement(leftThumbstickButton, gt) || 
-                this.wasRightThumbstickMovement(rightThumbstickButton, gt);
+                this.wasRightThumbstickMovement(rightThumbstickButton, gt) ||
+                (this.isKeyboardStartPlayer() && this.wasKeyPressed(key));
         }
 
         /// <summary>
@@ -412,7 +424,8 @@ namespace LaserLogic
         public bool wasDirectionKDL(Keys key, Buttons dpadButton, Buttons leftThumbstickButton, GameTime gt)
         {
             return this.wasDPadMovement(dpadButton, gt) ||
-                this.wasLeftThumbstickMovement(leftThumbstickButton, gt);
+                this.wasLeftThumbstickMovement(leftThumbstickButton, gt) ||
+                (this.isKeyboardStartPlayer() && this.wasKeyPressed(key));
         }
 
         /// <summary>
@@ -434,7 +447,8 @@ namespace LaserLogic
             
             return this.wasDPadMovement(dpadButton, gt, padIndex) ||
                 this.wasLeftThumbstickMovement(leftThumbstickButton, gt, padIndex) ||
-                this.wasRightThumbstickMovement(rightThumbstickButton, gt, padIndex);
+                this.wasRightThumbstickMovement(rightThumbstickButton, gt, padIndex) ||
+                (padIndex == PAD_INDEX_PLAYER_1 && this.wasKeyPressed(key));
         }
 
         /// <summary>
@@ -454,7 +468,8 @@ namespace LaserLogic
             }
 
             return this.wasDPadMovement(dpadButton, gt, padIndex) ||
-                this.wasLeftThumbstickMovement(leftThumbstickButton, gt, padIndex);
+                this.wasLeftThumbstickMovement(leftThumbstickButton, gt, padIndex) ||
+                (padIndex == PAD_INDEX_PLAYER_1 && this.wasKeyPressed(key));
         }
 
         /// <summary>
@@ -487,7 +502,7 @@ namespace LaserLogic
         /// </summary>
         public bool wasKeyOrButtonPressed(Keys key, Buttons button)
         {
-            return this.wasButtonPressed(button);
+            return this.wasButtonPressed(button) || (this.isKeyboardStartPlayer() && this.wasKeyPressed(key));
         }
 
         /// <summary>
@@ -500,7 +515,7 @@ namespace LaserLogic
                 return false;
             }
 
-            return this.wasButtonPressed(button, padIndex);
+            return this.wasButtonPressed(button, padIndex) || (padIndex == PAD_INDEX_PLAYER_1 && this.wasKeyPressed(key));
         }
 
         /// <summary>
@@ -524,7 +539,7 @@ namespace LaserLogic
         /// </summary>
         public bool wasKeyOrButtonPressed_ByAny(Keys key, Buttons button)
         {
-            return this.wasButtonPressed_ByAny(button);
+            return this.wasButtonPressed_ByAny(button) || this.wasKeyPressed(key);
         }
         #endregion
 
@@ -534,7 +549,7 @@ namespace LaserLogic
         /// </summary>
         public bool isKeyOrButtonDown(Keys key, Buttons button)
         {
-            return this.isButtonDown(button);
+            return this.isButtonDown(button) || (this.isKeyboardStartPlayer() && this.isKeyDown(key));
         }
 
         /// <summary>
@@ -547,7 +562,7 @@ namespace LaserLogic
                 return false;
             }
 
-            return this.isButtonDown(button, padIndex);
+            return this.isButtonDown(button, padIndex) || (padIndex == PAD_INDEX_PLAYER_1 && this.isKeyDown(key));
         }
         #endregion
 

@@ -10,6 +10,7 @@ namespace LaserLogic
 		private int nTeleportsToCreate;
 		private volatile bool newPuzzleReady;
 		private volatile int discardCount;
+		private volatile bool aborted;
 		private Puzzle puzzle;
 
 		private Thread generateThread;
@@ -41,14 +42,14 @@ namespace LaserLogic
 
 		public void abort()
 		{
-			generateThread.Abort();
+			aborted = true;
 		}
 
 		private void createNewPuzzleRun()
 		{
 			Thread thr = Thread.CurrentThread;
             thr.SetProcessorAffinity(4);
-			while (true) // loop starts here
+			while (!aborted) // loop starts here
 			{
 				Puzzle p1 =
 					new Puzzle(puzzleSizeIndex, puzzleSize, puzzleSize, game);

@@ -9,6 +9,7 @@ namespace LaserLogic
     {
         // constants
         public static int BORDER_SQUARE_SIZE = 16;
+        public static int LINE_Y = 40;
 
         // member data
         private static Texture2D t2dWhite;

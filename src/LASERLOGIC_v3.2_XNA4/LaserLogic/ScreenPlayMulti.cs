@@ -384,7 +384,7 @@ namespace LaserLogic
                     SoundManager.playNotAllowedSound();
                     return;
                 }
-                if (aiLevel == ComputerLevel.Beginner)
+                if (aiLevel == ComputerLevel.Easy)
                 {   // Wouldn't do anything.
                     SoundManager.playNotAllowedSound();
                     return;
@@ -522,7 +522,7 @@ namespace LaserLogic
             if (quickHelpDialog != null)
             {
                 // Check for quick help results.
-                if (quickHelpDialog.DialogResult != DialogResult.NotAssigned)
+                if (quickHelpDialog.DialogResult != DialogResult.AwaitingInput)
                 {
                     quickHelpDialog = null;
                 }
@@ -555,7 +555,7 @@ namespace LaserLogic
             else if (pauseDialog != null)
             {
                 // Check for pause menu results.
-                if (pauseDialog.DialogResult != DialogResult.NotAssigned)
+                if (pauseDialog.DialogResult != DialogResult.AwaitingInput)
                 {
                     // Check for 2nd level confirm.
                     if (pauseDialog.DialogResult == DialogResult.AbortPuzzle)
@@ -585,7 +585,7 @@ namespace LaserLogic
             else if (abortConfirmDialog != null)
             {
                 // Check for abort confirmation results.
-                if (abortConfirmDialog.DialogResult != DialogResult.NotAssigned)
+                if (abortConfirmDialog.DialogResult != DialogResult.AwaitingInput)
                 {   
                     // Check if they have decided to abort the game.
                     if (abortConfirmDialog.DialogResult == DialogResult.Yes)
@@ -599,7 +599,7 @@ namespace LaserLogic
             else if (resetConfirmDialog != null)
             {
                 // Check for reset confirmation results.
-                if (resetConfirmDialog.DialogResult != DialogResult.NotAssigned)
+                if (resetConfirmDialog.DialogResult != DialogResult.AwaitingInput)
                 {
                     // Check if they have decided to reset the game.
                     if (resetConfirmDialog.DialogResult == DialogResult.Yes)
@@ -845,7 +845,7 @@ namespace LaserLogic
                     if (aiPresent)
                     {
                         // dpad left to lower AI level 
-                        if (aiLevel != ComputerLevel.Beginner)
+                        if (aiLevel != ComputerLevel.Easy)
                         {
                             dpadLeft = "A.I. Easier";
                         }
@@ -970,7 +970,7 @@ namespace LaserLogic
                             // Release a particle every N updates.
                             if (particleRelease > 4) {
                                 particleRelease = 0;
-                                game.ParticleEffectTalvebexStars.Trigger(
+                                game.ParticleEffectJonStars.Trigger(
                                     new Vector2(px + 64, py + 40));
                             }
                         }

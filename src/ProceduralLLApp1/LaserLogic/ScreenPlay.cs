@@ -5,8 +5,6 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
-using RalnoVel.GameStateManagement;
-using RalnoVel;
 
 // This is the screen where the player solves Laser Logic puzzles.
 
@@ -262,7 +260,7 @@ namespace LaserLogic
             // Only show one annoying message at a time...
             if (this.quickHelpDialog != null)
             {
-                if (this.quickHelpDialog.DialogResult != DialogResult.NoResult)
+                if (this.quickHelpDialog.DialogResult != DialogResult.AwaitingInput)
                 {
                     this.quickHelpDialog = null;
                 }
@@ -286,7 +284,7 @@ namespace LaserLogic
             // 2. Dealing with dialog boxes, in queue-like order.
             else if (this.pauseDialog != null)
             {
-                if (this.pauseDialog.DialogResult != DialogResult.NoResult)
+                if (this.pauseDialog.DialogResult != DialogResult.AwaitingInput)
                 {
                     if (this.pauseDialog.DialogResult == DialogResult.AbortPuzzle)
                     {
@@ -307,7 +305,7 @@ namespace LaserLogic
             }
             else if (this.abortConfirmDialog != null)
             {
-                if (this.abortConfirmDialog.DialogResult != DialogResult.NoResult)
+                if (this.abortConfirmDialog.DialogResult != DialogResult.AwaitingInput)
                 {
                     if (abortConfirmDialog.DialogResult == DialogResult.Yes)
                     {
@@ -318,7 +316,7 @@ namespace LaserLogic
             }
             else if (this.resetConfirmDialog != null)
             {
-                if (this.resetConfirmDialog.DialogResult != DialogResult.NoResult)
+                if (this.resetConfirmDialog.DialogResult != DialogResult.AwaitingInput)
                 {
                     if (resetConfirmDialog.DialogResult == DialogResult.Yes)
                     {
@@ -332,7 +330,7 @@ namespace LaserLogic
             }
             else if (this.noHintEnergyDialog != null)
             {
-                if (this.noHintEnergyDialog.DialogResult != DialogResult.NoResult)
+                if (this.noHintEnergyDialog.DialogResult != DialogResult.AwaitingInput)
                 {
                     this.noHintEnergyDialog = null;
                 }

@@ -9,10 +9,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using ProjectMercury;
-using ProjectMercury.Emitters;
-using ProjectMercury.Modifiers;
 using ProjectMercury.Renderers;
-using ProjectMercury.Triggers;
 
 
 namespace LaserLogic
@@ -967,6 +964,8 @@ namespace LaserLogic
 
 		public void updateMultiPlayer(GameTime gameTime, InputStates iss, Player p, Player[] players)
 		{
+			p.TimeToNextMoveMS = p.TimeToNextMoveMS - gameTime.ElapsedGameTime.TotalMilliseconds;
+
 			//		---------------------------------------									
 			//			if Not in Clue Selection Mode,
 			//			Move cursor
@@ -4761,7 +4760,7 @@ namespace LaserLogic
 			//
 			// Check if the given square is a clue position
 			//
-			else if (check == SquareCheck.IsSquareClue)
+			else if (check == SquareCheck.IsSquareACluePosition)
 			{
 				if (isSquareCluePosition(pos.Col, pos.Row))
 					return SquareCheckResult.SquareACluePosition;
