@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using Microsoft.Xna.Framework;
 using LaserLogic;
@@ -11,16 +12,20 @@ namespace LaserLogic.Tests
 {
     // Runs the real game in its own window and plays a script inside Game.Run(): the script
     // yields a Func<bool> to wait until it holds, an int to wait that many frames, or a key name
-    // for xdotool to press on the X display ("+a" holds a key down, "-a" lets it go).
-    class GameScript : GameComponent
+    // for xdotool to press on the X display ("+a" holds a key down, "-a" lets it go), or gameEnds
+    // to wait for the game to quit by itself. Frames are
+    // counted in draws: the window's events are read once a frame, however many updates it runs.
+    class GameScript : DrawableGameComponent
     {
         const int FRAME_LIMIT = 60 * 60;
         const int KEY_FRAMES = 3;
+        public static readonly object gameEnds = new object();
 
         IEnumerator<object> script;
         Func<bool> until;
-        int framesToWait, frames;
+        int waitUntilFrame, frames, steps;
         string keyToRelease;
+        bool finished;
         Exception error;
 
         GameScript(Game game, IEnumerable<object> body) : base(game)
@@ -28,16 +33,38 @@ namespace LaserLogic.Tests
             script = body.GetEnumerator();
         }
 
+        // a game opens one window per process (Mesa crashes on a second OpenGL context), so the
+        // test runs again in a test host of its own, where run() plays the game
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void run(Func<LaserLogicGame, IEnumerable<object>> body)
         {
+            if (Environment.GetEnvironmentVariable("LASERLOGIC_GAME_PROCESS") == null)
+            {
+                MethodBase test = new StackFrame(1).GetMethod();
+                ProcessStartInfo psi = new ProcessStartInfo("dotnet", "test \"" + Assembly.GetExecutingAssembly().Location +
+                    "\" --filter \"FullyQualifiedName=" + test.DeclaringType.FullName + "." + test.Name + "\"")
+                    { UseShellExecute = false, RedirectStandardOutput = true };
+                psi.Environment["LASERLOGIC_GAME_PROCESS"] = "1";
+                using (Process p = Process.Start(psi))
+                {
+                    string output = p.StandardOutput.ReadToEnd();
+                    p.WaitForExit();
+                    if (p.ExitCode != 0) { throw new Exception(output); }
+                }
+                return;
+            }
             string data = Path.Combine(Path.GetTempPath(), "laserlogic-tests");
+            Directory.CreateDirectory(data);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", data);
             using (LaserLogicGame game = new LaserLogicGame())
             {
                 GameScript gs = new GameScript(game, body(game));
                 game.Components.Add(gs);
                 game.Run();
+                if (gs.keyToRelease != null) { xdotool("keyup", gs.keyToRelease); }
+                if (!gs.finished && gs.script.MoveNext() && gs.script.Current == gameEnds) { gs.finished = true; }
                 if (gs.error != null) { ExceptionDispatchInfo.Capture(gs.error).Throw(); }
+                if (!gs.finished) { throw new OperationCanceledException("the game ended before its script"); }
             }
         }
 
@@ -45,28 +72,30 @@ namespace LaserLogic.Tests
         {
             try
             {
-                if (++frames > FRAME_LIMIT) { throw new TimeoutException("script still waiting after " + frames + " frames"); }
-                if (framesToWait > 0 && --framesToWait > 0) { return; }
+                if (frames > FRAME_LIMIT) { throw new TimeoutException("step " + steps + " still waiting after " + frames + " frames"); }
+                if (frames < waitUntilFrame) { return; }
                 if (keyToRelease != null)
                 {
                     xdotool("keyup", keyToRelease);
                     keyToRelease = null;
-                    framesToWait = KEY_FRAMES;
+                    waitUntilFrame = frames + KEY_FRAMES;
                     return;
                 }
                 if (until != null && !until()) { return; }
                 until = null;
-                if (!script.MoveNext()) { Game.Exit(); return; }
+                if (!script.MoveNext()) { finished = true; Game.Exit(); return; }
                 object step = script.Current;
-                if (step is Func<bool>) { until = (Func<bool>)step; }
-                else if (step is int) { framesToWait = (int)step; }
+                steps++;
+                if (step == gameEnds) { finished = true; until = () => false; }
+                else if (step is Func<bool>) { until = (Func<bool>)step; }
+                else if (step is int) { waitUntilFrame = frames + (int)step; }
                 else
                 {
                     string key = (string)step;
                     if (key.StartsWith("+")) { xdotool("keydown", key.Substring(1)); }
                     else if (key.StartsWith("-")) { xdotool("keyup", key.Substring(1)); }
                     else { xdotool("keydown", key); keyToRelease = key; }
-                    framesToWait = KEY_FRAMES;
+                    waitUntilFrame = frames + KEY_FRAMES;
                 }
             }
             catch (Exception e)
@@ -74,6 +103,11 @@ namespace LaserLogic.Tests
                 error = e;
                 Game.Exit();
             }
+        }
+
+        public override void Draw(GameTime gameTime)
+        {
+            frames++;
         }
 
         static void xdotool(string action, string key)
