@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
 using LaserLogic;
 
 namespace LaserLogic.Tests
@@ -20,6 +21,9 @@ namespace LaserLogic.Tests
         const int FRAME_LIMIT = 60 * 60;
         const int KEY_FRAMES = 3;
         public static readonly object gameEnds = new object();
+
+        // the user's local application data folder for the game of this process: empty at its start
+        public static readonly string dataFolder = Path.Combine(Path.GetTempPath(), "laserlogic-tests", Environment.ProcessId.ToString());
 
         IEnumerator<object> script;
         Func<bool> until;
@@ -53,9 +57,8 @@ namespace LaserLogic.Tests
                 }
                 return;
             }
-            string data = Path.Combine(Path.GetTempPath(), "laserlogic-tests");
-            Directory.CreateDirectory(data);
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", data);
+            Directory.CreateDirectory(dataFolder);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataFolder);
             using (LaserLogicGame game = new LaserLogicGame())
             {
                 GameScript gs = new GameScript(game, body(game));
@@ -63,6 +66,7 @@ namespace LaserLogic.Tests
                 game.Run();
                 if (gs.keyToRelease != null) { xdotool("keyup", gs.keyToRelease); }
                 if (!gs.finished && gs.script.MoveNext() && gs.script.Current == gameEnds) { gs.finished = true; }
+                Directory.Delete(dataFolder, true);
                 if (gs.error != null) { ExceptionDispatchInfo.Capture(gs.error).Throw(); }
                 if (!gs.finished) { throw new OperationCanceledException("the game ended before its script"); }
             }
@@ -76,7 +80,10 @@ namespace LaserLogic.Tests
                 if (frames < waitUntilFrame) { return; }
                 if (keyToRelease != null)
                 {
+                    if (!isDown(keyToRelease)) { return; }
                     xdotool("keyup", keyToRelease);
+                    string released = keyToRelease;
+                    until = () => !isDown(released);
                     keyToRelease = null;
                     waitUntilFrame = frames + KEY_FRAMES;
                     return;
@@ -92,8 +99,8 @@ namespace LaserLogic.Tests
                 else
                 {
                     string key = (string)step;
-                    if (key.StartsWith("+")) { xdotool("keydown", key.Substring(1)); }
-                    else if (key.StartsWith("-")) { xdotool("keyup", key.Substring(1)); }
+                    if (key.StartsWith("+")) { xdotool("keydown", key.Substring(1)); until = () => isDown(key.Substring(1)); }
+                    else if (key.StartsWith("-")) { xdotool("keyup", key.Substring(1)); until = () => !isDown(key.Substring(1)); }
                     else { xdotool("keydown", key); keyToRelease = key; }
                     waitUntilFrame = frames + KEY_FRAMES;
                 }
@@ -108,6 +115,12 @@ namespace LaserLogic.Tests
         public override void Draw(GameTime gameTime)
         {
             frames++;
+        }
+
+        // whether the game has read the key's state from the window yet
+        static bool isDown(string key)
+        {
+            return Keyboard.GetState().IsKeyDown((Keys)Enum.Parse(typeof(Keys), key, true));
         }
 
         static void xdotool(string action, string key)

@@ -9,7 +9,7 @@ namespace LaserLogic.Tests
 {
     public class StorageTests
     {
-        static string savedFile = Path.Combine(Path.GetTempPath(), "laserlogic-tests", "Laser Logic Save Data", "saveddata.xml");
+        static string savedFile = Path.Combine(dataFolder, "Laser Logic Save Data", "saveddata.xml");
 
         [Fact]
         public void optionsSavedInTheFullGameAreLoadedOnTheFirstVisitToTheMenu()
@@ -20,7 +20,6 @@ namespace LaserLogic.Tests
 
         static IEnumerable<object> saveAndLoad(LaserLogicGame game)
         {
-            if (File.Exists(savedFile)) { File.Delete(savedFile); }
             foreach (object step in toMainMenu(game)) { yield return step; }
             yield return (Func<bool>)(() => game.IsInitSavedDataLoadComplete);
             foreach (string key in new[] { "Down", "Down", "a" }) { yield return key; }
@@ -46,7 +45,6 @@ namespace LaserLogic.Tests
 
         static IEnumerable<object> saveInTrial(LaserLogicGame game)
         {
-            if (File.Exists(savedFile)) { File.Delete(savedFile); }
             foreach (object step in toMainMenu(game)) { yield return step; }
             game.saveSavedData();
             Assert.Equal("Saving of Game Data not available in Trial Mode", text(dialog(game)));
