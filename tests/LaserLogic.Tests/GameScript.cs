@@ -65,7 +65,7 @@ namespace LaserLogic.Tests
                 game.Components.Add(gs);
                 game.Run();
                 if (gs.keyToRelease != null) { xdotool("keyup", gs.keyToRelease); }
-                if (!gs.finished && gs.script.MoveNext() && gs.script.Current == gameEnds) { gs.finished = true; }
+                if (gs.error == null && !gs.finished && gs.script.MoveNext() && gs.script.Current == gameEnds) { gs.finished = true; }
                 Directory.Delete(dataFolder, true);
                 if (gs.error != null) { ExceptionDispatchInfo.Capture(gs.error).Throw(); }
                 if (!gs.finished) { throw new OperationCanceledException("the game ended before its script"); }
