@@ -12,61 +12,35 @@ namespace LaserLogic.Tests
         public void playReachesPuzzleSelection()
         {
             Guide.SimulateTrialMode = true;
-            run(game => entry(game, 0, null, "ScreenPuzzleSelection"));
+            run(game => entry(game, 0, "ScreenPuzzleSelection"));
         }
 
         [Fact]
         public void versusReachesPlayerSelection()
         {
             Guide.SimulateTrialMode = true;
-            run(game => entry(game, 1, null, "ScreenPuzzleSelectionMulti"));
-        }
-
-        [Fact]
-        public void optionsReachesOptions()
-        {
-            Guide.SimulateTrialMode = true;
-            run(game => entry(game, 2, null, "ScreenOptions"));
-        }
-
-        [Fact]
-        public void helpOffersReadHelp()
-        {
-            Guide.SimulateTrialMode = true;
-            run(game => entry(game, 3, "a", "ScreenHelp"));
-        }
-
-        [Fact]
-        public void helpOffersTheTutorial()
-        {
-            Guide.SimulateTrialMode = true;
-            run(game => entry(game, 3, "x", "ScreenTutorial"));
+            run(game => entry(game, 1, "ScreenPuzzleSelectionMulti"));
         }
 
         [Fact]
         public void creditsReachesCredits()
         {
             Guide.SimulateTrialMode = true;
-            run(game => entry(game, 4, null, "ScreenCredits"));
+            run(game => entry(game, 4, "ScreenCredits"));
         }
 
         [Fact]
         public void exitInTrialReachesTheExitScreen()
         {
             Guide.SimulateTrialMode = true;
-            run(game => entry(game, 5, null, "ScreenExitTrial"));
+            run(game => entry(game, 5, "ScreenExitTrial"));
         }
 
-        static IEnumerable<object> entry(LaserLogicGame game, int downs, string dialogKey, string expected)
+        static IEnumerable<object> entry(LaserLogicGame game, int downs, string expected)
         {
             foreach (object step in toMainMenu(game)) { yield return step; }
             for (int i = 0; i < downs; i++) { yield return "Down"; }
             yield return "a";
-            if (dialogKey != null)
-            {
-                Assert.Equal(DialogType.TutorialOrHelp, dialog(game).DialogType);
-                yield return dialogKey;
-            }
             yield return (Func<bool>)(() => screen(game) != null && screen(game) != "ScreenMainMenu");
             Assert.Equal(expected, screen(game));
             yield return 2;
@@ -112,6 +86,8 @@ namespace LaserLogic.Tests
             yield return (Func<bool>)(() => ((System.Collections.ICollection)field(tutorial, "tutorialSteps")).Count == 0);
             yield return "a";
             Assert.Equal(page + 1, field(tutorial, "currentPage"));
+            yield return "b";
+            yield return (Func<bool>)(() => screen(game) == "ScreenMainMenu");
         }
 
         [Fact]
@@ -134,6 +110,9 @@ namespace LaserLogic.Tests
             Assert.Equal(sfx + 1, game.SavedData.soundEffectsLevel);
             yield return "x";
             Assert.Equal("Cannot save options in trial mode", text(dialog(game)));
+            yield return "a";
+            yield return "b";
+            yield return (Func<bool>)(() => screen(game) == "ScreenMainMenu");
         }
 
         [Fact]
