@@ -158,6 +158,7 @@ namespace LaserLogic
             if (musicCue != null)
             {
                 musicCue.Stop(AudioStopOptions.Immediate);
+                musicCue.Dispose();
                 musicCue = null;
             }
         }

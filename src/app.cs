@@ -331,10 +331,10 @@ namespace LaserLogic
 
             // start the main loader thread
 
+            loadingContent = true;
+
             Thread loader = new Thread(new ThreadStart(loadContentRun));
             loader.Start();
-
-            loadingContent = true;
         }
 
         // **********************  load content run

@@ -147,7 +147,7 @@ namespace LaserLogic {
                     if (subwidth > widthToDraw) {
                         subwidth = widthToDraw;
                     }
-                    spriteBatch.Draw(t2dDialogAnimations[animation3], new Vector2(animationX + drawnWidth, animationY), new Rectangle(0, 0, subwidth, t2dDialogAnimations[animation2].Height), Color.White);                    
+                    spriteBatch.Draw(t2dDialogAnimations[animation3], new Vector2(animationX + drawnWidth, animationY), new Rectangle(0, 0, subwidth, t2dDialogAnimations[animation3].Height), Color.White);                    
                 }
             }
 

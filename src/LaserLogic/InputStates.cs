@@ -177,7 +177,8 @@ namespace LaserLogic
         
         public int whoPressedButton(Buttons button)
         {
-            if (this.wasButtonPressed(button, PAD_INDEX_PLAYER_1) || this.wasKeyPressed(BUTTON_KEYS[button]))
+            if (this.wasButtonPressed(button, PAD_INDEX_PLAYER_1) ||
+                (BUTTON_KEYS.ContainsKey(button) && this.wasKeyPressed(BUTTON_KEYS[button])))
             {
                 return PAD_INDEX_PLAYER_1;
             }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using Microsoft.Xna.Framework.GamerServices;
 using Xunit;
@@ -46,6 +47,7 @@ namespace LaserLogic.Tests
             Assert.Null(hint.useHint(puzzle));
             Assert.Equal(2, hint.NumberClue.RightLength);
             Assert.Equal(2, lit(puzzle));
+            Assert.Contains(new ColRow(4, 0), new HashSet<ColRow> { new ColRow(4, 0) });
         }
 
         [Fact]
@@ -93,6 +95,12 @@ namespace LaserLogic.Tests
                 }
                 Assert.True(puzzle.isComplete());
             }
+
+            // a zero clue in a corner between a clue and the edge has no laser to move along: it stays put
+            Puzzle hemmed = ScreenPlay.createHardCodedPuzzle(new[] {
+                4, 4, 0, 0, 0, 0, 0, 0, 0, 0, 0, 1, 3, 0, 3, 0, 0, 3, 0, 2, 2, 0, 0, 0 }, game);
+            typeof(Puzzle).GetMethod("adjustToPreventBlocking", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(hemmed, null);
+            Assert.Equal(0, ((List<NumberClue>)field(hemmed, "clues")).Single(nc => nc.Col == 0 && nc.Row == 0).Number);
 
             // a 1x1 board only ever gets a zero clue, which the generator throws away: only abort ends it
             PuzzleGenerator endless = new PuzzleGenerator(Puzzle.PSI_6X6, 1, 0, game);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Input;
 using Xunit;
 using static LaserLogic.Tests.GameScript;
 
@@ -18,6 +19,9 @@ namespace LaserLogic.Tests
         static IEnumerable<object> keys(LaserLogicGame game)
         {
             foreach (object step in toMainMenu(game)) { yield return step; }
+            // a button with no key is pressed by no one, and a stick left alone is up in every direction
+            Assert.Equal(InputStates.PAD_INDEX_PLAYER_NONE, new InputStates().whoPressedButton(Buttons.LeftShoulder));
+            Assert.True(new GamePadState().IsButtonUp(Buttons.LeftThumbstickLeft, 0.5f));
             // a dialog that only pad two may answer is not answered by the keyboard, one that pad one may answer is
             DialogMessage padTwo = game.DialogMessages.addMessageAtStart("Pad two", null, DialogType.Continue,
                 Sound.NO_SOUND, new[] { InputStates.PAD_INDEX_PLAYER_2 });

@@ -713,6 +713,7 @@ namespace LaserLogic
             if (iss.wasB(padIndexesPlayers))
             {
                 // Back to main menu ready for the next level.
+                game.Player.EnergyGauge.setColour(0);
                 game.Player.EnergyGauge.setGaugeWandering();
                 game.moveToScreen("MainMenu");
             }

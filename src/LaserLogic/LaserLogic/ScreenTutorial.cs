@@ -117,11 +117,11 @@ namespace LaserLogic
                 Color gridCol = Color.Gray;
                 for (int col = 0; col <= puzzle.Cols; col++)
                 {
-                    spriteBatch.Draw(t2dWhite, new Rectangle(x + game.BoxSize * col + offset, y, 1, dim), gridCol);
+                    spriteBatch.Draw(t2dWhite, new Rectangle(x + game.BoxSize * col, y, 1, dim), gridCol);
                 }
                 for (int row = 0; row <= puzzle.Rows; row++)
                 {
-                    spriteBatch.Draw(t2dWhite, new Rectangle(x + offset, y + game.BoxSize * row, dim, 1), gridCol);
+                    spriteBatch.Draw(t2dWhite, new Rectangle(x, y + game.BoxSize * row, dim, 1), gridCol);
                 }
 
 

@@ -582,8 +582,10 @@ namespace LaserLogic
                 GamerProfile gp = sig.GetProfile();
                 if (gp != null)
                 {
-                    Stream pic = gp.GetGamerPicture();
-                    this.gamerPic = Texture2D.FromStream(game.GraphicsDevice, pic);
+                    using (Stream pic = gp.GetGamerPicture())
+                    {
+                        this.gamerPic = Texture2D.FromStream(game.GraphicsDevice, pic);
+                    }
                 }
             }
             catch (Exception)

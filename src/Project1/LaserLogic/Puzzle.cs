@@ -4549,7 +4549,7 @@ namespace LaserLogic
 			if (amountToMove > 1)
 				amountToMove--;
 
-			int n = randomNumber(1, amountToMove);
+			int n = randomNumber(Math.Min(1, amountToMove), amountToMove);
 
 			int nc_col = nc.Col;
 			int nc_row = nc.Row;

@@ -104,7 +104,7 @@ namespace LaserLogic
             Buttons buttonOrig = button & DigitalButtons;
 
             // Must be up
-            bool up = gamePadState.IsButtonUp(buttonOrig);
+            bool up = buttonOrig == 0 || gamePadState.IsButtonUp(buttonOrig);
 
             // Tally any tricksy directions
             int directionBits = 0;

@@ -43,7 +43,7 @@ namespace LaserLogic
         // implemented to avoid compiler warning.
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (col << 16) ^ row;
         }
     }
 }

@@ -262,9 +262,9 @@ namespace LaserLogic
                 {
                     topToShow += increment;
 
-                    if (topToShow > t2dDialogBottom.Height)
+                    if (topToShow > t2dDialogTop.Height)
                     {
-                        topToShow = t2dDialogBottom.Height;
+                        topToShow = t2dDialogTop.Height;
                     }
                 }
                 else
