@@ -80,7 +80,7 @@ namespace LaserLogic {
                 this.timeTakenMS -= this.timePeriodMS;
             }
             double percentTaken = this.timeTakenMS / (double)this.timePeriodMS;
-            this.current = (float)this.firstFloat + ((float)this.distance * percentTaken);
+            this.current = this.firstFloat + (this.distance * percentTaken);
         }
     }
 }

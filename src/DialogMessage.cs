@@ -77,9 +77,9 @@ namespace LaserLogic {
 
             int h = (howManyLines * DrawHelper.LINE_Y) + 30;
 
-            if((int)dialogType== (int)DialogType.Continue && line2 == null) { h += 4; }
-            if((int)dialogType== (int)DialogType.Continue && line2 != null) { h += 16; }
-            if((int)dialogType== (int)DialogType.OK)                        { h -= 20; }
+            if(dialogType== DialogType.Continue && line2 == null) { h += 4; }
+            if(dialogType== DialogType.Continue && line2 != null) { h += 16; }
+            if(dialogType== DialogType.OK)                        { h -= 20; }
 
             int squaresHigh = (h / DrawHelper.BORDER_SQUARE_SIZE) + 1 + 2;
             h = squaresHigh * DrawHelper.BORDER_SQUARE_SIZE;
@@ -91,12 +91,12 @@ namespace LaserLogic {
                 if(w2 > w) { w = w2; }
             }
             w += 40;
-            if((int)dialogType== (int)DialogType.PuzzlePause) { w += 80; }
-            if((int)dialogType== (int)DialogType.QuickHelp1)  { w += 600; }            
-            if((int)dialogType== (int)DialogType.QuickHelp2)  { w += 720; }
-            if((int)dialogType== (int)DialogType.QuickHelp3)  { w += 500; }
-            if((int)dialogType== (int)DialogType.QuickHelp4)  { w += 480; }
-            if((int)dialogType== (int)DialogType.TutorialOrHelp) { w += 80; }
+            if(dialogType== DialogType.PuzzlePause) { w += 80; }
+            if(dialogType== DialogType.QuickHelp1)  { w += 600; }            
+            if(dialogType== DialogType.QuickHelp2)  { w += 720; }
+            if(dialogType== DialogType.QuickHelp3)  { w += 500; }
+            if(dialogType== DialogType.QuickHelp4)  { w += 480; }
+            if(dialogType== DialogType.TutorialOrHelp) { w += 80; }
             int squaresWide = (w / DrawHelper.BORDER_SQUARE_SIZE) + 1 + 2;
             w = squaresWide * DrawHelper.BORDER_SQUARE_SIZE;
 
@@ -110,7 +110,7 @@ namespace LaserLogic {
                 squaresWide * DrawHelper.BORDER_SQUARE_SIZE + 1, squaresHigh * DrawHelper.BORDER_SQUARE_SIZE + 1), Color.Black);
             DrawHelper.drawBorderSquares(spriteBatch, messageX, messageY, squaresWide, squaresHigh, Background.T2DBackground);
             centreY = centreY - h / 2 + 20;
-            if((int)dialogType== (int)DialogType.OK)                        { centreY += 3; }
+            if(dialogType== DialogType.OK)                        { centreY += 3; }
 
             Color c1 = Color.White;
             if( dialogType == DialogType.QuickHelp1 || dialogType == DialogType.QuickHelp2 || dialogType == DialogType.QuickHelp3 || dialogType == DialogType.QuickHelp4 ) {
@@ -233,7 +233,7 @@ namespace LaserLogic {
         }
 
         private void playSound() {
-            if((int)ourSound == (int)Sound.NO_SOUND) { return; }
+            if(ourSound == Sound.NO_SOUND) { return; }
 
             SoundManager.playCue(ourSound);
 

@@ -88,9 +88,7 @@ namespace LaserLogic
                 directionBits++;
                 directionBitValue += Convert.ToInt32(gamePadState.Triggers.Right >= perTolerance);
             }
-            bool ret = (down && (directionBits == directionBitValue));
-
-            return ret;
+            return down && (directionBits == directionBitValue);
         }
 
         /// <summary>
@@ -162,9 +160,7 @@ namespace LaserLogic
                 directionBits++;
                 directionBitValue += Convert.ToInt32(gamePadState.Triggers.Right < perTolerance);
             }
-            bool ret = (up && (directionBits == directionBitValue));
-
-            return ret;
+            return up && (directionBits == directionBitValue);
         }
 		
 	}

@@ -1045,10 +1045,9 @@ namespace LaserLogic
 
         public Texture2D getNumberGraphic(int n)
         {
-            int i = n;
-            if (i < 0) { return null; }
-            if (i >= t2dNumbers.Length) { return null; }
-            return t2dNumbers[i];
+            if (n < 0) { return null; }
+            if (n >= t2dNumbers.Length) { return null; }
+            return t2dNumbers[n];
         }
 
         // **********************  get teleport dialog

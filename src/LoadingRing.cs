@@ -27,10 +27,10 @@ namespace LaserLogic {
         }
 
         public static void update(GameTime gameTime) {
-            angleRadians += (((double)gameTime.ElapsedGameTime.TotalMilliseconds / (1000d / 62.5d)) * 0.1d);
+            angleRadians += ((gameTime.ElapsedGameTime.TotalMilliseconds / (1000d / 62.5d)) * 0.1d);
             while (angleRadians > MathHelper.TwoPi)   { angleRadians -= MathHelper.TwoPi; }
 
-            alphaAngleRadians += (((double)gameTime.ElapsedGameTime.TotalMilliseconds / 23d) * 0.1d);
+            alphaAngleRadians += ((gameTime.ElapsedGameTime.TotalMilliseconds / 23d) * 0.1d);
             while (alphaAngleRadians > MathHelper.TwoPi)   { alphaAngleRadians -= MathHelper.TwoPi; }            
             
             if( alphaAngleRadians <= MathHelper.Pi ) {

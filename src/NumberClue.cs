@@ -1127,9 +1127,7 @@ namespace LaserLogic
                 return null;
             }
 
-            List<ColRow> ret = getPossibleUpLineN(lengthAvailable() - n, puzzle);
-
-            return ret;
+            return getPossibleUpLineN(lengthAvailable() - n, puzzle);
         }
 
         public List<ColRow> mustExtendDown(Puzzle puzzle)
@@ -1145,9 +1143,7 @@ namespace LaserLogic
                 return null;
             }
 
-            List<ColRow> ret = getPossibleDownLineN(lengthAvailable() - n, puzzle);
-
-            return ret;
+            return getPossibleDownLineN(lengthAvailable() - n, puzzle);
         }
 
         public List<ColRow> mustExtendLeft(Puzzle puzzle)
@@ -1163,9 +1159,7 @@ namespace LaserLogic
                 return null;
             }
 
-            List<ColRow> ret = getPossibleLeftLineN(lengthAvailable() - n, puzzle);
-
-            return ret;
+            return getPossibleLeftLineN(lengthAvailable() - n, puzzle);
         }
 
         public List<ColRow> mustExtendRight(Puzzle puzzle)
@@ -1181,9 +1175,7 @@ namespace LaserLogic
                 return null;
             }
 
-            List<ColRow> ret = getPossibleRightLineN(lengthAvailable() - n, puzzle);
-
-            return ret;
+            return getPossibleRightLineN(lengthAvailable() - n, puzzle);
         }
 
         public bool clueCouldReachUpPastPosOnBlankGrid(ColRow pos, Puzzle puzzle)
@@ -2163,8 +2155,7 @@ namespace LaserLogic
                 {
                     return;
                 }
-                bool result = puzzle.isSquareTakenByClue(cr2);
-                if (result)
+                if (puzzle.isSquareTakenByClue(cr2))
                 {
                     return;
                 }
@@ -2206,8 +2197,7 @@ namespace LaserLogic
                 {
                     return;
                 }
-                bool result = puzzle.isSquareTakenByClue(cr2);
-                if (result)
+                if (puzzle.isSquareTakenByClue(cr2))
                 {
                     return;
                 }
@@ -2249,8 +2239,7 @@ namespace LaserLogic
                 {
                     return;
                 }
-                bool result = puzzle.isSquareTakenByClue(cr2);
-                if (result)
+                if (puzzle.isSquareTakenByClue(cr2))
                 {
                     return;
                 }
@@ -2293,8 +2282,7 @@ namespace LaserLogic
                 {
                     return;
                 }
-                bool result = puzzle.isSquareTakenByClue(cr2);
-                if (result)
+                if (puzzle.isSquareTakenByClue(cr2))
                 {
                     return;
                 }
@@ -2321,8 +2309,7 @@ namespace LaserLogic
                 {
                     return sum;
                 }
-                bool result = puzzle.isSquareTakenByClue(cr);
-                if (result)
+                if (puzzle.isSquareTakenByClue(cr))
                 {
                     return sum;
                 }
@@ -2348,8 +2335,7 @@ namespace LaserLogic
                 {
                     return sum;
                 }
-                bool result = puzzle.isSquareTakenByClue(cr);
-                if (result)
+                if (puzzle.isSquareTakenByClue(cr))
                 {
                     return sum;
                 }
@@ -2375,8 +2361,7 @@ namespace LaserLogic
                 {
                     return sum;
                 }
-                bool result = puzzle.isSquareTakenByClue(cr);
-                if (result)
+                if (puzzle.isSquareTakenByClue(cr))
                 {
                     return sum;
                 }
@@ -2402,8 +2387,7 @@ namespace LaserLogic
                 {
                     return sum;
                 }
-                bool result = puzzle.isSquareTakenByClue(cr);
-                if (result)
+                if (puzzle.isSquareTakenByClue(cr))
                 {
                     return sum;
                 }

@@ -453,8 +453,6 @@ namespace LaserLogic
         /// <returns>Nothing, a new sixth puzzle for a size, or a new puzzle size</returns>
         public UnlockResult unlockPuzzle(int puzzleSizeIndex, int puzzleIndex)
         {
-            int d = 4;
-
             if (Guide.IsTrialMode) return UnlockResult.Nothing;
 
             if (unlockedPuzzles[puzzleSizeIndex] >= puzzleIndex)
@@ -466,7 +464,7 @@ namespace LaserLogic
             unlockedPuzzles[puzzleSizeIndex] = puzzleIndex;
 
             // Do we just unlocked a new set of five?
-            if (puzzleIndex == d && puzzleSizeIndex < Puzzle.PSI_12X12)
+            if (puzzleIndex == 4 && puzzleSizeIndex < Puzzle.PSI_12X12)
             {
                 unlockPuzzle(puzzleSizeIndex + 1, 0);
                 return UnlockResult.NextRow;

@@ -493,8 +493,7 @@ namespace LaserLogic
 
 		public static int randomNumber(int minNInc, int maxNInx)
 		{
-			int n = random.Next(minNInc, maxNInx + 1);
-			return n;
+			return random.Next(minNInc, maxNInx + 1);
 		}
 
 		public static bool randomBoolean()
@@ -2243,7 +2242,7 @@ namespace LaserLogic
 
 			for (int i = 0; i < clues.Count; i++)
 			{
-				NumberClue nc = (NumberClue)clues[i];
+				NumberClue nc = clues[i];
 
 				if (nc.canReachSquare(c, r, this))
 					reachers.Add(nc);
@@ -2478,7 +2477,7 @@ namespace LaserLogic
 			for (int i = 0; i < clues.Count; i++)
 			{
 				NumberClue nc2;
-				nc2 = (NumberClue)clues[i];
+				nc2 = clues[i];
 				if (nc2.Col == c && nc2.Row == r)
 				{
 					return nc2;
@@ -2498,7 +2497,7 @@ namespace LaserLogic
 			for (int i = 0; i < clues.Count; i++)
 			{
 				NumberClue nc2;
-				nc2 = (NumberClue)clues[i];
+				nc2 = clues[i];
 				if (nc2.isSquareTaken(c, r))
 				{
 					return nc2;
@@ -2515,7 +2514,7 @@ namespace LaserLogic
 			{
 				NumberClue nc2;
 
-				nc2 = (NumberClue)clues[i];
+				nc2 = clues[i];
 
 				NumberClueSelection selection =
 					nc2.selectClue(cr.Col, cr.Row, this, false);
@@ -4664,7 +4663,7 @@ namespace LaserLogic
 		{
 			for (int i = 0; i < clues.Count; i++)
 			{
-				NumberClue nc = (NumberClue)clues[i];
+				NumberClue nc = clues[i];
 
 				if (nc.clueCouldReachRightPastPosOnBlankGrid(pos, this))
 					return true;
@@ -4677,7 +4676,7 @@ namespace LaserLogic
 		{
 			for (int i = 0; i < clues.Count; i++)
 			{
-				NumberClue nc = (NumberClue)clues[i];
+				NumberClue nc = clues[i];
 
 				if (nc.clueCouldReachUpPastPosOnBlankGrid(pos, this))
 					return true;
@@ -4690,7 +4689,7 @@ namespace LaserLogic
 		{
 			for (int i = 0; i < clues.Count; i++)
 			{
-				NumberClue nc = (NumberClue)clues[i];
+				NumberClue nc = clues[i];
 
 				if (nc.clueCouldReachDownPastPosOnBlankGrid(pos, this))
 					return true;
@@ -4703,7 +4702,7 @@ namespace LaserLogic
 		{
 			for (int i = 0; i < clues.Count; i++)
 			{
-				NumberClue nc = (NumberClue)clues[i];
+				NumberClue nc = clues[i];
 
 				if (nc.clueCouldReachLeftPastPosOnBlankGrid(pos, this))
 					return true;

@@ -66,7 +66,7 @@ namespace LaserLogic
         // Temporary variables used only by development code.
         private bool devFindHowManySolvable_CreatingClues;
         private string devFindHowManySolvable_Error;
-        private System.Threading.Thread devFindHowManySolvableRunThread;
+        private Thread devFindHowManySolvableRunThread;
         private double devTimeLookingFor;
         private bool devTimeLookingForSet;
         private int devNumberOfPuzzlesAtTime;
@@ -666,7 +666,7 @@ namespace LaserLogic
                         int hintAskX = hintX + 88;
                         int hintAskY = hintY + 35;
                         spriteBatch.Draw(this.game.T2DButtonX, new Rectangle(hintAskX, hintAskY, 50, 50), Color.White);
-                        spriteBatch.Draw(LaserLogic.EnergyGauge.energyGaugeDigit(LaserLogic.Hint.COST_ASK_HINT), new Vector2(hintAskX + 36, hintAskY - 8), this.game.WhiteAlphaPulse1);
+                        spriteBatch.Draw(EnergyGauge.energyGaugeDigit(Hint.COST_ASK_HINT), new Vector2(hintAskX + 36, hintAskY - 8), this.game.WhiteAlphaPulse1);
                     }
                 }
             }

@@ -160,8 +160,7 @@ namespace LaserLogic
             // The game may be joined from a:
             //  1) single-player game, or
             //  2) previous multi-player game with a puzzle already on display
-            int n = numberOfPlayers();
-            if (n == 0) {
+            if (numberOfPlayers() == 0) {
                 // Option 1 - no players currently, so join the puzzle as player 1.
                 players[0] = player;
             }

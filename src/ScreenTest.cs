@@ -2,7 +2,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 
-using ProjectMercury;
 
 namespace LaserLogic
 {
@@ -44,18 +43,14 @@ namespace LaserLogic
 				if (particleRelease > 30)
 				{
 					particleRelease = 0;
-					ParticleEffect temp =
-						game.ParticleEffectJonStars;
-					temp.Trigger(new Vector2(x, y));
+					game.ParticleEffectJonStars.Trigger(new Vector2(x, y));
 				}
 			}
 		}
 		public override void draw(GameTime gameTime, SpriteBatch spriteBatch, int offset)
 		{
-			int x = LaserLogicGame.SAFE_X + offset;
-			int y = LaserLogicGame.SAFE_Y;
-			x = game.InfoAreaLeftX + 225 + offset;
-			y = LaserLogicGame.SAFE_Y + 20;
+			int x = game.InfoAreaLeftX + 225 + offset;
+			int y = LaserLogicGame.SAFE_Y + 20;
 
 			DrawHelper.drawStringCentreXY(
 										spriteBatch, game.Font, "Hello",

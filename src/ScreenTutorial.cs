@@ -159,8 +159,7 @@ namespace LaserLogic
             {
                 for (int line = 0; line < text.Length; line++)
                 {
-                    string t1 = text[line];
-                    spriteBatch.DrawString(game.Font, t1, new Vector2(x, y), Color.White);
+                    spriteBatch.DrawString(game.Font, text[line], new Vector2(x, y), Color.White);
                     y += 44;
                 }
             }
@@ -228,10 +227,9 @@ namespace LaserLogic
         {
             if (currentPage == 1)
             {
-                string[] t11 = new string[2];
-                t11[0] = "Here is this 4x4 puzzle being solved";
-                t11[1] = "at high speed...";
-                string[] t1 = t11;
+                string[] t1 = new string[] {
+                "Here is this 4x4 puzzle being solved",
+                "at high speed..." };
                 this.tutorialSteps.Add(new TutorialStepReplaceText(t1));
                 this.tutorialSteps.Add(new TutorialStepSetCursorVisibility(true));
                 this.tutorialSteps.Add(new TutorialStepWait(WAIT_NORMAL));
@@ -386,28 +384,26 @@ namespace LaserLogic
                 this.tutorialSteps.Add(new TutorialStepWait(WAIT_QUICK));
                 this.tutorialSteps.Add(new TutorialStepSetCursorVisibility(false));
 
-                string[] t12 = new string[5];
-                t12[0] = "Don't worry. You weren't expected to";
-                t12[1] = "follow that.";
-                t12[2] = "";
-                t12[3] = "Instead, it is worth seeing a completed";
-                t12[4] = "puzzle, to see what you are aiming at.";
-                string[] t2 = t12;
+                string[] t2 = new string[] {
+                "Don't worry. You weren't expected to",
+                "follow that.",
+                "",
+                "Instead, it is worth seeing a completed",
+                "puzzle, to see what you are aiming at." };
                 this.tutorialSteps.Add(new TutorialStepReplaceText(t2));
             }
             else if (currentPage == 2)
             {
                 puzzle.retractAllClues();
-                string[] t21 = new string[8];
-                t21[0] = "The puzzle is back to its initial state";
-                t21[1] = "";
-                t21[2] = "Let's consider the first of the two";
-                t21[3] = "basic deductions that are needed to";
-                t21[4] = "solve Laser Logic puzzles.";
-                t21[5] = "";
-                t21[6] = "The first deduction is where a square";
-                t21[7] = "is only reachable by one laser.";
-                text = t21;
+                text = new string[] {
+                "The puzzle is back to its initial state",
+                "",
+                "Let's consider the first of the two",
+                "basic deductions that are needed to",
+                "solve Laser Logic puzzles.",
+                "",
+                "The first deduction is where a square",
+                "is only reachable by one laser." };
             }
 
             else if (currentPage == 3)
@@ -419,19 +415,18 @@ namespace LaserLogic
                 this.hintLineDandS = new DirectionAndSquares(NumberClueSelection.LeftLine, squares1);
 
 
-                string[] t31 = new string[11];
-                t31[0] = "The highlighted square is only";
-                t31[1] = "reachable by one clue, as shown by";
-                t31[2] = "the arrows.";
-                t31[3] = "";
-                t31[4] = "So you would extend the laser from";
-                t31[5] = "that clue to that square.";
-                t31[6] = "";
-                t31[7] = "This is done by selecting the clue and";
-                t31[8] = "moving left with the left thumbstick";
-                t31[9] = "or D-Pad. Use the right thumbstick to";
-                t31[10] = "select and move in a single action.";
-                text = t31;
+                text = new string[] {
+                "The highlighted square is only",
+                "reachable by one clue, as shown by",
+                "the arrows.",
+                "",
+                "So you would extend the laser from",
+                "that clue to that square.",
+                "",
+                "This is done by selecting the clue and",
+                "moving left with the left thumbstick",
+                "or D-Pad. Use the right thumbstick to",
+                "select and move in a single action." };
             }
 
             else if (currentPage == 4)
@@ -521,16 +516,15 @@ namespace LaserLogic
                 this.tutorialSteps.Add(new TutorialStepWait(WAIT_NORMAL));
                 this.tutorialSteps.Add(new TutorialStepSetCursorVisibility(false));
 
-                string[] t61 = new string[8];
-                t61[0] = "This clue is used up and so its lasers";
-                t61[1] = "cannot extend any further.";
-                t61[2] = "";
-                t61[3] = "We now introduce the second of the";
-                t61[4] = "two basic deductions.";
-                t61[5] = "";
-                t61[6] = "The in-game hint system refers to";
-                t61[7] = "this deduction as \"a laser must extend\"";
-                string[] t6 = t61;
+                string[] t6 = new string[] {
+                "This clue is used up and so its lasers",
+                "cannot extend any further.",
+                "",
+                "We now introduce the second of the",
+                "two basic deductions.",
+                "",
+                "The in-game hint system refers to",
+                "this deduction as \"a laser must extend\"" };
                 this.tutorialSteps.Add(new TutorialStepReplaceText(t6));
             }
 
@@ -556,19 +550,18 @@ namespace LaserLogic
 
             else if (currentPage == 8)
             {
-                string[] t81 = new string[11];
-                t81[0] = "To state this deduction in a more";
-                t81[1] = "general way:";
-                t81[2] = "";
-                t81[3] = "If extending the lasers as far as possible";
-                t81[4] = "in three directions does not fully use";
-                t81[5] = "a clue's length then the laser must";
-                t81[6] = "extend in the fourth direction by the";
-                t81[7] = "remaining amount.";
-                t81[8] = "";
-                t81[9] = "You may need to think about that";
-                t81[10] = "before it comes clear.";
-                text = t81;
+                text = new string[] {
+                "To state this deduction in a more",
+                "general way:",
+                "",
+                "If extending the lasers as far as possible",
+                "in three directions does not fully use",
+                "a clue's length then the laser must",
+                "extend in the fourth direction by the",
+                "remaining amount.",
+                "",
+                "You may need to think about that",
+                "before it comes clear." };
             }
 
             else if (currentPage == 9)
@@ -599,10 +592,9 @@ namespace LaserLogic
                 this.tutorialSteps.Add(new TutorialStepWait(WAIT_NORMAL));
                 this.tutorialSteps.Add(new TutorialStepSetCursorVisibility(false));
 
-                string[] t91 = new string[2];
-                t91[0] = "The rest of the puzzle can be solved";
-                t91[1] = "by using these two deductions.";
-                string[] t9 = t91;
+                string[] t9 = new string[] {
+                "The rest of the puzzle can be solved",
+                "by using these two deductions." };
                 this.tutorialSteps.Add(new TutorialStepReplaceText(t9));
             }
 
@@ -648,9 +640,8 @@ namespace LaserLogic
                 this.tutorialSteps.Add(new TutorialStepWait(WAIT_NORMAL));
                 this.tutorialSteps.Add(new TutorialStepSetCursorVisibility(false));
 
-                string[] t111 = new string[1];
-                t111[0] = "Press A for the next step.";
-                string[] t11 = t111;
+                string[] t11 = new string[] {
+                "Press A for the next step." };
                 this.tutorialSteps.Add(new TutorialStepReplaceText(t11));
             }
 
@@ -692,9 +683,8 @@ namespace LaserLogic
                 this.tutorialSteps.Add(new TutorialStepWait(WAIT_NORMAL));
                 this.tutorialSteps.Add(new TutorialStepSetCursorVisibility(false));
 
-                string[] t131 = new string[1];
-                t131[0] = "Press A for the next step.";
-                string[] t13 = t131;
+                string[] t13 = new string[] {
+                "Press A for the next step." };
                 this.tutorialSteps.Add(new TutorialStepReplaceText(t13));
             }
 
@@ -738,9 +728,8 @@ namespace LaserLogic
                 this.tutorialSteps.Add(new TutorialStepWait(WAIT_NORMAL));
                 this.tutorialSteps.Add(new TutorialStepSetCursorVisibility(false));
 
-                string[] t151 = new string[1];
-                t151[0] = "Press A for the next step.";
-                string[] t15 = t151;
+                string[] t15 = new string[] {
+                "Press A for the next step." };
                 this.tutorialSteps.Add(new TutorialStepReplaceText(t15));
             }
 
@@ -783,9 +772,8 @@ namespace LaserLogic
                 this.tutorialSteps.Add(new TutorialStepWait(WAIT_NORMAL));
                 this.tutorialSteps.Add(new TutorialStepSetCursorVisibility(false));
 
-                string[] t171 = new string[1];
-                t171[0] = "Press A for the next step.";
-                string[] t17 = t171;
+                string[] t17 = new string[] {
+                "Press A for the next step." };
                 this.tutorialSteps.Add(new TutorialStepReplaceText(t17));
             }
 
@@ -831,9 +819,8 @@ namespace LaserLogic
                 this.tutorialSteps.Add(new TutorialStepWait(WAIT_NORMAL));
                 this.tutorialSteps.Add(new TutorialStepSetCursorVisibility(false));
 
-                string[] t191 = new string[1];
-                t191[0] = "Press A for the next step.";
-                string[] t19 = t191;
+                string[] t19 = new string[] {
+                "Press A for the next step." };
                 this.tutorialSteps.Add(new TutorialStepReplaceText(t19));
             }
 
@@ -876,13 +863,12 @@ namespace LaserLogic
                 this.tutorialSteps.Add(new TutorialStepWait(WAIT_NORMAL));
                 this.tutorialSteps.Add(new TutorialStepSetCursorVisibility(false));
 
-                string[] t211 = new string[5];
-                t211[0] = "And that is how it is done.";
-                t211[1] = "";
-                t211[2] = "You are on your own now.";
-                t211[3] = "";
-                t211[4] = "Good Luck!";
-                string[] t21 = t211;
+                string[] t21 = new string[] {
+                "And that is how it is done.",
+                "",
+                "You are on your own now.",
+                "",
+                "Good Luck!" };
                 this.tutorialSteps.Add(new TutorialStepReplaceText(t21));
 
             }
