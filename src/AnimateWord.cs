@@ -217,7 +217,7 @@ namespace LaserLogic
             }
 
             // Look for last active animation in letters
-            bool aLettersComplete = true;
+            bool allLettersComplete = true;
             for (int i = 0; i < letterMoves.Length; i++)
             {
                 MoveFromA2B_WithAlpha ml = letterMoves[i];
@@ -225,7 +225,7 @@ namespace LaserLogic
                 {
                     if (ml.Complete == false)
                     {
-                        aLettersComplete = false;
+                        allLettersComplete = false;
                         ml.update(gameTime);
                         break;
                     }
@@ -233,7 +233,7 @@ namespace LaserLogic
             }
 
             // Animation complete
-            if (aLettersComplete)
+            if (allLettersComplete)
             {
                 // Animation completely ended
                 if (state == StateAnimateWord.Animating_Out)

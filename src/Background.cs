@@ -16,12 +16,12 @@ namespace LaserLogic {
             t2dbackground = Content.Load<Texture2D>("background\\background");
 
             Texture2D clueTexture = game.getClueGraphic(0);
-            Texture2D leftRight = game.T2DBeamVertical;
-            Texture2D upDown = game.T2DBeamHorizontal;
+            Texture2D beamVert = game.T2DBeamVertical;
+            Texture2D beamHorz = game.T2DBeamHorizontal;
             Texture2D node = game.T2DNode;
             backgroundItems = new BackgroundItem[12];
             for (int i = 0; i < backgroundItems.Length; i++) {
-                backgroundItems[i] = new BackgroundItem(clueTexture, game, leftRight, upDown, node, maxX, maxY, Color.White);
+                backgroundItems[i] = new BackgroundItem(clueTexture, game, beamVert, beamHorz, node, maxX, maxY, Color.White);
             }
         }
 

@@ -32,9 +32,9 @@ namespace LaserLogic
                                               int y,
                                               Color c)
         {
-            Vector2 origin = spriteFont.MeasureString(s);
-            Vector2 textPos = new Vector2(x - origin.X / 2,
-                                          y - origin.Y / 2);
+            Vector2 textSize = spriteFont.MeasureString(s);
+            Vector2 textPos = new Vector2(x - textSize.X / 2,
+                                          y - textSize.Y / 2);
             spriteBatch.DrawString(spriteFont, s, textPos, c);
         }
 
@@ -49,9 +49,9 @@ namespace LaserLogic
                                               int h,
                                               Color c)
         {
-            Vector2 origin = spriteFont.MeasureString(s);
-            float width = origin.X;
-            float height = origin.Y;
+            Vector2 textSize = spriteFont.MeasureString(s);
+            float width = textSize.X;
+            float height = textSize.Y;
             float widthScale = 1.0f;
             float heightScale = 1.0f;
             if (width > w)
@@ -117,9 +117,9 @@ namespace LaserLogic
                                                     Color c)
         {
             s = " " + s;
-            Vector2 origin = spriteFont.MeasureString(s);
-            spriteBatch.Draw(t2dButton, new Rectangle((int)(x - (50 + origin.X) / 2), y, 50, 50), Color.White);
-            spriteBatch.DrawString(spriteFont, s, new Vector2(x + 50 - (50 + origin.X) / 2, y + 2),
+            Vector2 textSize = spriteFont.MeasureString(s);
+            spriteBatch.Draw(t2dButton, new Rectangle((int)(x - (50 + textSize.X) / 2), y, 50, 50), Color.White);
+            spriteBatch.DrawString(spriteFont, s, new Vector2(x + 50 - (50 + textSize.X) / 2, y + 2),
                                    c);
         }
 

@@ -90,20 +90,20 @@ namespace LaserLogic
 
       if (!jumpStraightThere) //sparkle movement 
         {
-        MoveFromA2B_WithAlpha mfa2b_w_a = null;
+        MoveFromA2B_WithAlpha newSparkleMove = null;
         int sparkleMoveTime = 400;
         int midY = BAR_HEIGHT/2;
         
         if (energyLevel > energyLevelReal) 
-          { mfa2b_w_a = new MoveFromA2B_WithAlpha(0,midY,0f, BAR_WIDTH,midY,0f, sparkleMoveTime); }
+          { newSparkleMove = new MoveFromA2B_WithAlpha(0,midY,0f, BAR_WIDTH,midY,0f, sparkleMoveTime); }
         else if (energyLevel < energyLevelReal) 
-          { mfa2b_w_a = new MoveFromA2B_WithAlpha(BAR_WIDTH,midY,0f, 0,midY,0f, sparkleMoveTime); }
-        if (mfa2b_w_a != null)
+          { newSparkleMove = new MoveFromA2B_WithAlpha(BAR_WIDTH,midY,0f, 0,midY,0f, sparkleMoveTime); }
+        if (newSparkleMove != null)
           {
           if (sparkleMove1 == null && sparkleMove2 != null) { sparkleMove1 = sparkleMove2; sparkleMove2 = null; }
-          if (sparkleMove1 == null) sparkleMove1 = mfa2b_w_a;
-          else if (sparkleMove2 == null) sparkleMove2 = mfa2b_w_a;
-          else { sparkleMove1 = sparkleMove2; sparkleMove2 = mfa2b_w_a; }
+          if (sparkleMove1 == null) sparkleMove1 = newSparkleMove;
+          else if (sparkleMove2 == null) sparkleMove2 = newSparkleMove;
+          else { sparkleMove1 = sparkleMove2; sparkleMove2 = newSparkleMove; }
           }
         }
 
@@ -230,14 +230,14 @@ namespace LaserLogic
 
     private void drawSparkle(int x, int y, LaserLogicGame game)
       {
-      int fifthy = 3;
-      int tenth = fifthy*2;
+      int nearOffset = 3;
+      int farOffset = nearOffset*2;
       ProjectMercury.ParticleEffect pe = game.ParticleEffectSparkleSmall;
       pe.Trigger(new Vector2(x,y));
-      pe.Trigger(new Vector2(x - fifthy,y));
-      pe.Trigger(new Vector2(x + fifthy,y));
-      pe.Trigger(new Vector2(x - tenth,y));
-      pe.Trigger(new Vector2(x + tenth,y));
+      pe.Trigger(new Vector2(x - nearOffset,y));
+      pe.Trigger(new Vector2(x + nearOffset,y));
+      pe.Trigger(new Vector2(x - farOffset,y));
+      pe.Trigger(new Vector2(x + farOffset,y));
       }
     }
 }

@@ -340,8 +340,8 @@ namespace LaserLogic
                                        bottomToShow,
                                        Color.White);
 
-            int m = heightToShow / 10;
-            for (int i = 0; i < m; i++)
+            int middleCount = heightToShow / 10;
+            for (int i = 0; i < middleCount; i++)
             {
                 middleY -= t2dDialogMiddle.Height;
                 spriteBatch.Draw(t2dDialogMiddle,

@@ -868,11 +868,11 @@ namespace LaserLogic
 
             // create a moving changer for the transition
 
-            int toolBarCurr = FULL_SCREEN_W;
-            int toolBarNext = -(GAMER_PICTURE_SIZE + 6);
-            int toolBarDuration = 500;
+            int slideStart = FULL_SCREEN_W;
+            int slideEnd = -(GAMER_PICTURE_SIZE + 6);
+            int slideDuration = 500;
 
-            int movePast = toolBarNext;
+            int movePast = slideEnd;
             int moveToLoc = 50;
             int pauseDur = 150;
             int moveToDur = 100;
@@ -880,7 +880,7 @@ namespace LaserLogic
             // new screen is moved off screen when it is brought in from the right
 
             ChangeFirstIntToSecondInt changer1 = new ChangeFirstIntToSecondInt(
-                                                    toolBarCurr, toolBarNext, toolBarDuration);
+                                                    slideStart, slideEnd, slideDuration);
 
             // current screen is moved a litte past the edge then brought back in a little ways 
             // to get a BOUNCE effect

@@ -309,58 +309,58 @@ namespace LaserLogic
             {
                 return;
             }
-            int a;
-            int b;
-            int c;
-            int d;
+            int upAdded;
+            int downAdded;
+            int leftAdded;
+            int rightAdded;
             if (ncs == NumberClueSelection.UpLine)
             {
-                a = freeSquaresCountUp(n, puzzle);
-                upSolutionLength += a;
-                myNumber += a;
+                upAdded = freeSquaresCountUp(n, puzzle);
+                upSolutionLength += upAdded;
+                myNumber += upAdded;
                 increaseUpLengthPossibleAsFarAsCan(puzzle);
                 increaseDownLengthPossibleAsFarAsCan(puzzle);
                 increaseLeftLengthPossibleAsFarAsCan(puzzle);
                 increaseRightLengthPossibleAsFarAsCan(puzzle);
 
                 extendUpLength(upSolutionLength - upLength, puzzle);
-                addDebugInfo("up sol added " + a + " value now " + upSolutionLength + " was asked to add " + n);
+                addDebugInfo("up sol added " + upAdded + " value now " + upSolutionLength + " was asked to add " + n);
             }
             else if (ncs == NumberClueSelection.DownLine)
             {
-                b = freeSquaresCountDown(n, puzzle);
-                downSolutionLength += b;
-                myNumber += b;
+                downAdded = freeSquaresCountDown(n, puzzle);
+                downSolutionLength += downAdded;
+                myNumber += downAdded;
                 increaseUpLengthPossibleAsFarAsCan(puzzle);
                 increaseDownLengthPossibleAsFarAsCan(puzzle);
                 increaseLeftLengthPossibleAsFarAsCan(puzzle);
                 increaseRightLengthPossibleAsFarAsCan(puzzle);
                 extendDownLength(downSolutionLength - downLength, puzzle);
-                addDebugInfo("down sol added " + b + " value now " + downSolutionLength + " was asked to add " + n);
+                addDebugInfo("down sol added " + downAdded + " value now " + downSolutionLength + " was asked to add " + n);
             }
             else if (ncs == NumberClueSelection.LeftLine)
             {
-                c = freeSquaresCountLeft(n, puzzle);
-                leftSolutionLength += c;
-                myNumber += c;
+                leftAdded = freeSquaresCountLeft(n, puzzle);
+                leftSolutionLength += leftAdded;
+                myNumber += leftAdded;
                 increaseUpLengthPossibleAsFarAsCan(puzzle);
                 increaseDownLengthPossibleAsFarAsCan(puzzle);
                 increaseLeftLengthPossibleAsFarAsCan(puzzle);
                 increaseRightLengthPossibleAsFarAsCan(puzzle);
                 extendLeftLength(leftSolutionLength - leftLength, puzzle);
-                addDebugInfo("left sol added " + c + " value now " + leftSolutionLength + " was asked to add " + n);
+                addDebugInfo("left sol added " + leftAdded + " value now " + leftSolutionLength + " was asked to add " + n);
             }
             else if (ncs == NumberClueSelection.RightLine)
             {
-                d = freeSquaresCountRight(n, puzzle);
-                rightSolutionLength += d;
-                myNumber += d;
+                rightAdded = freeSquaresCountRight(n, puzzle);
+                rightSolutionLength += rightAdded;
+                myNumber += rightAdded;
                 increaseUpLengthPossibleAsFarAsCan(puzzle);
                 increaseDownLengthPossibleAsFarAsCan(puzzle);
                 increaseLeftLengthPossibleAsFarAsCan(puzzle);
                 increaseRightLengthPossibleAsFarAsCan(puzzle);
                 extendRightLength(rightSolutionLength - rightLength, puzzle);
-                addDebugInfo("right sol added " + d + " value now " + rightSolutionLength + " was asked to add " + n);
+                addDebugInfo("right sol added " + rightAdded + " value now " + rightSolutionLength + " was asked to add " + n);
             }
             addDebugInfo("n now " + myNumber);
         }
@@ -372,57 +372,57 @@ namespace LaserLogic
             {
                 return;
             }
-            int a;
-            int b;
-            int c;
-            int d;
+            int upRemoved;
+            int downRemoved;
+            int leftRemoved;
+            int rightRemoved;
             if (ncs == NumberClueSelection.UpLine)
             {
-                a = System.Math.Min(n, upLength);
-                retractUpLength(a, puzzle);
-                upSolutionLength -= a;
-                myNumber -= a;
+                upRemoved = System.Math.Min(n, upLength);
+                retractUpLength(upRemoved, puzzle);
+                upSolutionLength -= upRemoved;
+                myNumber -= upRemoved;
                 upLengthPossible = 0;
                 downLengthPossible = 0;
                 leftLengthPossible = 0;
                 rightLengthPossible = 0;
-                addDebugInfo("up sol subtracted " + a + " now " + upSolutionLength);
+                addDebugInfo("up sol subtracted " + upRemoved + " now " + upSolutionLength);
             }
             else if (ncs == NumberClueSelection.DownLine)
             {
-                b = System.Math.Min(n, downLength);
-                retractDownLength(b, puzzle);
-                downSolutionLength -= b;
-                myNumber -= b;
+                downRemoved = System.Math.Min(n, downLength);
+                retractDownLength(downRemoved, puzzle);
+                downSolutionLength -= downRemoved;
+                myNumber -= downRemoved;
                 upLengthPossible = 0;
                 downLengthPossible = 0;
                 leftLengthPossible = 0;
                 rightLengthPossible = 0;
-                addDebugInfo("down sol subtracted " + b + " now " + downSolutionLength);
+                addDebugInfo("down sol subtracted " + downRemoved + " now " + downSolutionLength);
             }
             else if (ncs == NumberClueSelection.LeftLine)
             {
-                c = System.Math.Min(n, leftLength);
-                retractLeftLength(c, puzzle);
-                leftSolutionLength -= c;
-                myNumber -= c;
+                leftRemoved = System.Math.Min(n, leftLength);
+                retractLeftLength(leftRemoved, puzzle);
+                leftSolutionLength -= leftRemoved;
+                myNumber -= leftRemoved;
                 upLengthPossible = 0;
                 downLengthPossible = 0;
                 leftLengthPossible = 0;
                 rightLengthPossible = 0;
-                addDebugInfo("left sol subtracted " + c + " now " + leftSolutionLength);
+                addDebugInfo("left sol subtracted " + leftRemoved + " now " + leftSolutionLength);
             }
             else if (ncs == NumberClueSelection.RightLine)
             {
-                d = System.Math.Min(n, rightLength);
-                retractRightLength(d, puzzle);
-                rightSolutionLength -= d;
-                myNumber -= d;
+                rightRemoved = System.Math.Min(n, rightLength);
+                retractRightLength(rightRemoved, puzzle);
+                rightSolutionLength -= rightRemoved;
+                myNumber -= rightRemoved;
                 upLengthPossible = 0;
                 downLengthPossible = 0;
                 leftLengthPossible = 0;
                 rightLengthPossible = 0;
-                addDebugInfo("right sol subtracted " + d + " now " + rightSolutionLength);
+                addDebugInfo("right sol subtracted " + rightRemoved + " now " + rightSolutionLength);
             }
             addDebugInfo("n now " + myNumber);
         }
@@ -1521,13 +1521,13 @@ namespace LaserLogic
             spriteBatch.Draw(clueGraphic,
             new Rectangle(ncx - clueGraphic.Width / 2, ncy - clueGraphic.Height / 2, clueGraphic.Width, clueGraphic.Height),
             Color.White);
-            int l = lengthAvailable();
-            if (l != 0)
+            int available = lengthAvailable();
+            if (available != 0)
             {
-                Texture2D thisNumber = game.getNumberGraphic(l);
+                Texture2D thisNumber = game.getNumberGraphic(available);
                 if (thisNumber == null)
                 {
-                    DrawHelper.drawStringCentreXYFit(spriteBatch, spriteFont, "" + l,
+                    DrawHelper.drawStringCentreXYFit(spriteBatch, spriteFont, "" + available,
                     ncx, ncy, clueGraphic.Width, clueGraphic.Height, Color.White);
                 }
                 else
@@ -1628,15 +1628,15 @@ namespace LaserLogic
             return upLength + downLength + leftLength + rightLength;
         }
 
-        private bool isInColRowArray(int c, int r, List<ColRow> l, int length)
+        private bool isInColRowArray(int c, int r, List<ColRow> squares, int length)
         {
-            if(length > l.Count)
+            if(length > squares.Count)
             {
-                length = l.Count;
+                length = squares.Count;
             }
             for (int i = 0; i < length; i++)
             {
-                ColRow cr = l[i];
+                ColRow cr = squares[i];
                 if (cr.Equals(c, r))
                 {
                     return true;
@@ -2128,16 +2128,16 @@ namespace LaserLogic
         {
             // increase upLengthPossible's...
             // First calculate how many possibles I could possibly add.
-            int xn = lengthAvailable();
-            if (xn == 0)
+            int available = lengthAvailable();
+            if (available == 0)
             {
                 return;
             }
-            if (upLengthPossible > xn)
+            if (upLengthPossible > available)
             {
-                upLengthPossible = xn;
+                upLengthPossible = available;
             }
-            int fromEndOfSquares = xn - upLengthPossible;
+            int fromEndOfSquares = available - upLengthPossible;
             if (fromEndOfSquares == 0)
             {
                 return;
@@ -2170,16 +2170,16 @@ namespace LaserLogic
         private void increaseDownLengthPossibleAsFarAsCan(Puzzle puzzle)
         {// increase downLengthPossible's...
             // First calculate how many possibles I could possibly add.
-            int xn = lengthAvailable();
-            if (xn == 0)
+            int available = lengthAvailable();
+            if (available == 0)
             {
                 return;
             }
-            if (downLengthPossible > xn)
+            if (downLengthPossible > available)
             {
-                downLengthPossible = xn;
+                downLengthPossible = available;
             }
-            int fromEndOfSquares = xn - downLengthPossible;
+            int fromEndOfSquares = available - downLengthPossible;
             if (fromEndOfSquares == 0)
             {
                 return;
@@ -2212,16 +2212,16 @@ namespace LaserLogic
         private void increaseLeftLengthPossibleAsFarAsCan(Puzzle puzzle)
         {// increase leftLengthPossible's...
             // First calculate how many possibles I could possibly add.
-            int xn = lengthAvailable();
-            if (xn == 0)
+            int available = lengthAvailable();
+            if (available == 0)
             {
                 return;
             }
-            if (leftLengthPossible > xn)
+            if (leftLengthPossible > available)
             {
-                leftLengthPossible = xn;
+                leftLengthPossible = available;
             }
-            int fromEndOfSquares = xn - leftLengthPossible;
+            int fromEndOfSquares = available - leftLengthPossible;
             if (fromEndOfSquares == 0)
             {
                 return;
@@ -2255,16 +2255,16 @@ namespace LaserLogic
         {
             // increase rightLengthPossible's...
             // First calculate how many possibles I could possibly add.
-            int xn = lengthAvailable();
-            if (xn == 0)
+            int available = lengthAvailable();
+            if (available == 0)
             {
                 return;
             }
-            if (rightLengthPossible > xn)
+            if (rightLengthPossible > available)
             {
-                rightLengthPossible = xn;
+                rightLengthPossible = available;
             }
-            int fromEndOfSquares = xn - rightLengthPossible;
+            int fromEndOfSquares = available - rightLengthPossible;
             if (fromEndOfSquares == 0)
             {
                 return;

@@ -608,12 +608,12 @@ namespace LaserLogic
         /// </summary>
         public void setUnlockedPuzzlesForDev()
         {
-            int pb = 8;
+            int unlockedIndex = 8;
 
-            unlockedPuzzles[0] = pb;
-            unlockedPuzzles[1] = pb;
-            unlockedPuzzles[2] = pb;
-            unlockedPuzzles[3] = pb;
+            unlockedPuzzles[0] = unlockedIndex;
+            unlockedPuzzles[1] = unlockedIndex;
+            unlockedPuzzles[2] = unlockedIndex;
+            unlockedPuzzles[3] = unlockedIndex;
 
 
         }

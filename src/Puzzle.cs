@@ -491,9 +491,9 @@ namespace LaserLogic
 			return randomNumber(0, maxNInc);
 		}
 
-		public static int randomNumber(int minNInc, int maxNInx)
+		public static int randomNumber(int minNInc, int maxNInc)
 		{
-			return random.Next(minNInc, maxNInx + 1);
+			return random.Next(minNInc, maxNInc + 1);
 		}
 
 		public static bool randomBoolean()
@@ -1160,15 +1160,15 @@ namespace LaserLogic
 
 						NumberClue nc = playerAI.SelectedNumberClue;
 
-						NumberClueSelection diretionFromLastMove = playerAI.DestinationDirection;
+						NumberClueSelection directionFromLastMove = playerAI.DestinationDirection;
 						ColRow cr = null;
 						bool atLineEnd = false;
 
-						if (diretionFromLastMove == NumberClueSelection.NothingSelected)
+						if (directionFromLastMove == NumberClueSelection.NothingSelected)
 						{
 							shouldGiveUp = true;
 						}
-						else if (diretionFromLastMove == NumberClueSelection.UpLine)
+						else if (directionFromLastMove == NumberClueSelection.UpLine)
 						{
 							if (nc.UpLength < nc.UpSolutionLength)
 							{
@@ -1178,7 +1178,7 @@ namespace LaserLogic
 									atLineEnd = true;
 							}
 						}
-						else if (diretionFromLastMove == NumberClueSelection.DownLine)
+						else if (directionFromLastMove == NumberClueSelection.DownLine)
 						{
 							if (nc.DownLength < nc.DownSolutionLength)
 							{
@@ -1188,7 +1188,7 @@ namespace LaserLogic
 									atLineEnd = true;
 							}
 						}
-						else if (diretionFromLastMove == NumberClueSelection.LeftLine)
+						else if (directionFromLastMove == NumberClueSelection.LeftLine)
 						{
 							if (nc.LeftLength < nc.LeftSolutionLength)
 							{
@@ -1198,7 +1198,7 @@ namespace LaserLogic
 									atLineEnd = true;
 							}
 						}
-						else if (diretionFromLastMove == NumberClueSelection.RightLine)
+						else if (directionFromLastMove == NumberClueSelection.RightLine)
 						{
 							if (nc.RightLength < nc.RightSolutionLength)
 							{
@@ -1480,16 +1480,16 @@ namespace LaserLogic
 		{
 			Player player = game.Player;
 
-			Color guageColour = Color.White;
+			Color gaugeColour = Color.White;
 			if (player != null)
-				guageColour = player.EnergyGauge.EnergyColour;
+				gaugeColour = player.EnergyGauge.EnergyColour;
 
 			for (int i = 0; i < clues.Count; i++)
 			{
 				NumberClue nc = clues[i];
 				nc.draw(spriteBatch, offset, 
 					nc == selectedNumberClue, 
-					guageColour,
+					gaugeColour,
 					clueGraphic, 
 					game);
 			}
@@ -3509,11 +3509,11 @@ namespace LaserLogic
 																				ColRow l10 = nextSquareLeftFrom(l8);
 																				if (l10 == null || isSquareNotRealOrIsTaken(l10))
 																				{
-																					ColRow chrc = nextSquareUpFrom(l8);
-																					if (chrc != null && chrc.Equals(cr))
+																					ColRow crCheck = nextSquareUpFrom(l8);
+																					if (crCheck != null && crCheck.Equals(cr))
 																					{
-																						chrc = nextSquareUpFrom(l6b);
-																						if (chrc != null && chrc.Equals(l3))
+																						crCheck = nextSquareUpFrom(l6b);
+																						if (crCheck != null && crCheck.Equals(l3))
 																						{
 																							NumberClue nc;
 																							int n = randomNumber(2);
@@ -3775,11 +3775,11 @@ namespace LaserLogic
 																				ColRow l9b = nextSquareLeftFrom(l9);
 																				if (l9b == null || isSquareNotRealOrIsTaken(l9b))
 																				{
-																					ColRow chrc = nextSquareUpFrom(l9);
-																					if (chrc != null && chrc.Equals(cr))
+																					ColRow crCheck = nextSquareUpFrom(l9);
+																					if (crCheck != null && crCheck.Equals(cr))
 																					{
-																						chrc = nextSquareRightFrom(l9);
-																						if (chrc != null && chrc.Equals(l5))
+																						crCheck = nextSquareRightFrom(l9);
+																						if (crCheck != null && crCheck.Equals(l5))
 																						{
 																							NumberClue nc;
 																							int n = randomNumber(2);
@@ -4142,11 +4142,11 @@ namespace LaserLogic
                     ColRow cr = emptySpaceAlignedIfNoneAlready(tcp.Teleport1, tcp.Orientation);
                     if (cr != null)
                     {
-						string ototype = "H";
+						string orientationLetter = "H";
 						if (tcp.Orientation == TeleportOrientation.VERTICAL)
-							ototype = "V";
+							orientationLetter = "V";
 
-						string debugInfo = "Large TP " +ototype + "(" +
+						string debugInfo = "Large TP " +orientationLetter + "(" +
 							tcp.Teleport1.Position.Col + "," + 
 							tcp.Teleport1.Position.Row + ") (ccc = " +
 							createClueCount + ")";
@@ -4158,11 +4158,11 @@ namespace LaserLogic
                     cr = emptySpaceAlignedIfNoneAlready(tcp.Teleport2, tcp.Orientation);
                     if (cr != null)
                     {
-						string ototype = "H";
+						string orientationLetter = "H";
 						if (tcp.Orientation == TeleportOrientation.VERTICAL)
-							ototype = "V";
+							orientationLetter = "V";
 
-						string debugInfo = "Large TP " +ototype + "(" +
+						string debugInfo = "Large TP " +orientationLetter + "(" +
 							tcp.Teleport2.Position.Col + "," + 
 							tcp.Teleport2.Position.Row + ") (ccc = " +
 							createClueCount + ")";

@@ -323,25 +323,25 @@ namespace LaserLogic
             int oldLength = gamerTags.Length;
             int newLength = oldLength + 3;
 
-            string[] newArray = new string[newLength];
-            int[][] newArray1 = new int[newLength][];
-            int[][] newArray2 = new int[newLength][];
+            string[] newGamerTags = new string[newLength];
+            int[][] newUnlockedPuzzlesByGamer = new int[newLength][];
+            int[][] newOptsByGamer = new int[newLength][];
 
-            bool[][] newArray3 = new bool[newLength][];
+            bool[][] newBoolsByGamer = new bool[newLength][];
 
 
             for (int j = 0; j < oldLength; j++)
             {
-                newArray[j] = gamerTags[j];
-                newArray1[j] = unlockedPuzzlesByGamer[j];
-                newArray2[j] = optsByGamer[j];
-                newArray3[j] = boolsByGamer[j];
+                newGamerTags[j] = gamerTags[j];
+                newUnlockedPuzzlesByGamer[j] = unlockedPuzzlesByGamer[j];
+                newOptsByGamer[j] = optsByGamer[j];
+                newBoolsByGamer[j] = boolsByGamer[j];
             }
 
-            gamerTags = newArray;
-            unlockedPuzzlesByGamer = newArray1;
-            optsByGamer = newArray2;
-            boolsByGamer = newArray3;
+            gamerTags = newGamerTags;
+            unlockedPuzzlesByGamer = newUnlockedPuzzlesByGamer;
+            optsByGamer = newOptsByGamer;
+            boolsByGamer = newBoolsByGamer;
 
             gamerTags[oldLength] = gamer;
 

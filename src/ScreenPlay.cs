@@ -678,7 +678,7 @@ namespace LaserLogic
             {
                 game.drawBoard(this.puzzle.Cols, this.puzzle.Rows, offset);
             }
-            Texture2D t2d = game.getClueGraphic(puzzleSizeIndex);            
+            Texture2D t2dClueGraphic = game.getClueGraphic(puzzleSizeIndex);            
             
             if (this.playState == StatePlay.CreatingPuzzle)
             {
@@ -690,7 +690,7 @@ namespace LaserLogic
             }
             else if (this.playState == StatePlay.PlayingPuzzle)
             {
-                this.puzzle.draw(spriteBatch, gameTime, t2d, offset, this.hint == null);
+                this.puzzle.draw(spriteBatch, gameTime, t2dClueGraphic, offset, this.hint == null);
                 //
                 // Draw hint stuff.
                 //
@@ -702,12 +702,12 @@ namespace LaserLogic
             }
             else if (this.playState == StatePlay.CompletedPuzzle)
             {
-                this.puzzle.draw(spriteBatch, gameTime, t2d, offset, false);
+                this.puzzle.draw(spriteBatch, gameTime, t2dClueGraphic, offset, false);
                 HintDialog.draw(spriteBatch, gameTime, game, offset);
             }
             else if (this.playState == StatePlay.DevManuallyCreatingPuzzle)
             {
-                this.puzzle.draw(spriteBatch, gameTime, t2d, offset, false);
+                this.puzzle.draw(spriteBatch, gameTime, t2dClueGraphic, offset, false);
             }
             //
             // Instructions.

@@ -264,18 +264,18 @@ namespace LaserLogic
                     int slotIndex = firstFreeSlotIndex();
 
                     // Create a new Player.
-                    Player pi;
+                    Player joiningPlayer;
                     if (game.Player.PadIndex == padWhoPressed) {
                         // Special case of already assigned gamertag etc. for local player 1.
-                        pi = game.Player;
-                        pi.setColour(slotIndex, game);
+                        joiningPlayer = game.Player;
+                        joiningPlayer.setColour(slotIndex, game);
                     }
                     else {
-                        pi = new Player(padWhoPressed, slotIndex, game);
+                        joiningPlayer = new Player(padWhoPressed, slotIndex, game);
                     }
 
-                    pi.EnergyGauge.setGaugeEnergyLevel(ENERGY_LEVEL_INIT, true);
-                    players[slotIndex] = pi;
+                    joiningPlayer.EnergyGauge.setGaugeEnergyLevel(ENERGY_LEVEL_INIT, true);
+                    players[slotIndex] = joiningPlayer;
                     padIndexesPlayers[slotIndex] = padWhoPressed;
 
                     SoundManager.playSelectSound();

@@ -325,16 +325,16 @@ namespace LaserLogic
             int beamHeight = t2dBeamH.Height;
             int beamHeightHalf = beamHeight / 2;
             int puzzleHeightHalf = t2dPuzzleBox[0].Height / 2;
-            int lp;
+            int greatestUnlocked;
             for (int y = 0; y <= 3; ++y)
             {
-                lp = 0;
+                greatestUnlocked = 0;
                 if (game.Player != null)
                 {
-                    lp = game.Player.greatestUnlockedPuzzle(y);
+                    greatestUnlocked = game.Player.greatestUnlockedPuzzle(y);
                 }
                 spriteBatch.Draw(t2dBeamH,
-                    new Rectangle(cx - X_START + 50, startY + Y_START + y * V_GAP + puzzleHeightHalf - beamHeightHalf, lp * H_GAP, beamHeight),
+                    new Rectangle(cx - X_START + 50, startY + Y_START + y * V_GAP + puzzleHeightHalf - beamHeightHalf, greatestUnlocked * H_GAP, beamHeight),
                     Color.White);
 
 

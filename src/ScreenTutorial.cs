@@ -140,14 +140,14 @@ namespace LaserLogic
             }
 
             y += 430;
-            int t = 20;
+            int indentX = 20;
 
             if (currentPage != NUMBER_PAGES && this.tutorialSteps.Count == 0)
             {
-                DrawHelper.drawButtonString(spriteBatch, game.Font, game.T2DButtonA, "Next", x + t, y, Color.White);
+                DrawHelper.drawButtonString(spriteBatch, game.Font, game.T2DButtonA, "Next", x + indentX, y, Color.White);
             }
             y += 50;
-            DrawHelper.drawButtonString(spriteBatch, game.Font, game.T2DButtonB, "Main Menu", x + t, y, Color.White);
+            DrawHelper.drawButtonString(spriteBatch, game.Font, game.T2DButtonB, "Main Menu", x + indentX, y, Color.White);
 
             int xPageInfo = 420;
             x = LaserLogicGame.SAFE_X + xPageInfo + offset;
