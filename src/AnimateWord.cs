@@ -223,7 +223,7 @@ namespace LaserLogic
                 MoveFromA2B_WithAlpha ml = letterMoves[i];
                 if (ml != null)
                 {
-                    if (ml.Complete == false)
+                    if (!ml.Complete)
                     {
                         allLettersComplete = false;
                         ml.update(gameTime);
@@ -272,7 +272,7 @@ namespace LaserLogic
                 if (ml != null)
                 {
                     // Don't render letters not shown
-                    if (drawNotStarted == false && ml.NotStarted)
+                    if (!drawNotStarted && ml.NotStarted)
                     {
                         continue;
                     }

@@ -183,7 +183,7 @@ namespace LaserLogic
                                             game.T2DButtonA, messageA, 0, y,
                                             Color.White);
                 yCostA = y;
-                y += (50);
+                y += 50;
             }
 
             // Draw X string
@@ -195,7 +195,7 @@ namespace LaserLogic
                                             Color.White);
 
                 yCostX = y;
-                y += (50);
+                y += 50;
             }
 
             // From B if we haven't rendered thanks
@@ -204,7 +204,7 @@ namespace LaserLogic
                 DrawHelper.drawButtonString(spriteBatch, game.Font,
                                             game.T2DButtonB, thank, 0, y,
                                             Color.White);
-                y += (50);
+                y += 50;
             }
 
             spriteBatch.End();
@@ -359,7 +359,7 @@ namespace LaserLogic
 
             // Draw the text
             int x = game.InfoAreaLeftX + 14;
-            int y = middleY + -5;
+            int y = middleY - 5;
             spriteBatch.Draw(t2dHintCurrent,
                              new Vector2(x, y),
                              new Rectangle(0, 0,

@@ -1287,7 +1287,7 @@ namespace LaserLogic
 
             alphaF = 1.0f;
 
-            if (alpha < 100/2) { alphaF = (((float)alpha) / 50.0f); }
+            if (alpha < 50) { alphaF = (((float)alpha) / 50.0f); }
 
             whiteAlphaPulse2 = Color.White * alphaF;
         }

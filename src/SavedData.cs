@@ -46,7 +46,7 @@ namespace LaserLogic
         /// <returns></returns>
         public bool canDecrementMusicLevel()
         {
-            return !(musicLevel == MUSIC_LEVEL_MIN);
+            return musicLevel != MUSIC_LEVEL_MIN;
 
         }
 
@@ -69,7 +69,7 @@ namespace LaserLogic
         /// <returns></returns>
         public bool canIncrementMusicLevel()
         {
-            return !(musicLevel == MUSIC_LEVEL_MAX);
+            return musicLevel != MUSIC_LEVEL_MAX;
 
         }
 
@@ -99,7 +99,7 @@ namespace LaserLogic
         /// <returns></returns>
         public bool canDecrementSoundEffectsLevel()
         {
-            return !(soundEffectsLevel == SOUNDFX_LEVEL_MIN);
+            return soundEffectsLevel != SOUNDFX_LEVEL_MIN;
 
         }
 
@@ -122,7 +122,7 @@ namespace LaserLogic
         /// <returns></returns>
         public bool canIncrementSoundEffectsLevel()
         {
-            return !(soundEffectsLevel == SOUNDFX_LEVEL_MAX);
+            return soundEffectsLevel != SOUNDFX_LEVEL_MAX;
 
         }
 
@@ -172,9 +172,9 @@ namespace LaserLogic
                 {
                     energyLevel -= ENERGY_LEVEL_DELTA;
 
-                    if (energyLevel < 0)
+                    if (energyLevel < ENERGY_LEVEL_MIN)
                     {
-                        energyLevel = 0;
+                        energyLevel = ENERGY_LEVEL_MIN;
                     }
                 }
 

@@ -837,8 +837,8 @@ namespace LaserLogic
         {
             int pi = this.puzzleIndex;
             if (pi == 0) return SavedData.ENERGY_LEVEL_INFINITY;
-            if (pi == 1) return 100;
-            if (pi == 2) return 100;
+            if (pi == 1) return SavedData.ENERGY_LEVEL_MAX;
+            if (pi == 2) return SavedData.ENERGY_LEVEL_MAX;
             if (pi == 3) return 80;
             if (pi == 4) return 60;
             if (pi == 5) return 40;

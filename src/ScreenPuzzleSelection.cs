@@ -326,7 +326,7 @@ namespace LaserLogic
             int beamHeightHalf = beamHeight / 2;
             int puzzleHeightHalf = t2dPuzzleBox[0].Height / 2;
             int greatestUnlocked;
-            for (int y = 0; y <= 3; ++y)
+            for (int y = Puzzle.PSI_6X6; y <= Puzzle.PSI_12X12; ++y)
             {
                 greatestUnlocked = 0;
                 if (game.Player != null)
@@ -338,7 +338,7 @@ namespace LaserLogic
                     Color.White);
 
 
-                for (int x = 0; x < 8; ++x)
+                for (int x = 0; x < Puzzle.PI_GENERATE_RANDOM; ++x)
                 {
                     t2dP = t2dPuzzleLocked;
                     if (game.Player != null && game.Player.isPuzzleUnlocked(y, x))

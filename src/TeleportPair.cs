@@ -331,7 +331,7 @@ namespace LaserLogic
         /// to a cursor.
         /// 
         /// If a horizontal teleport is at col, row:
-
+        /// 
         /// (col,row)  (col+1,row) or (col,row+1) (col+1,row+1) are adjacentish
         /// </summary>
         /// <param name="pos">The position of one of the teleports</param>
@@ -361,7 +361,7 @@ namespace LaserLogic
         /// Helper that asks if a position is adjacent to a cursor.
         /// 
         /// If a horizontal teleport is at col, row:
-
+        /// 
         /// (col,row)  (col+1,row) or (col,row+1) (col+1,row+1) are adjacentish
         /// </summary>
         /// <param name="pos">The position of one of the teleports</param>
